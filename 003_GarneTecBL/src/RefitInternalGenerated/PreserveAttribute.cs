@@ -1,0 +1,24 @@
+using System;
+using System.Diagnostics.CodeAnalysis;
+
+namespace GarneTec.BL.RefitInternalGenerated
+{
+    [ExcludeFromCodeCoverage]
+    [AttributeUsage(
+        AttributeTargets.Class
+        | AttributeTargets.Constructor
+        | AttributeTargets.Delegate
+        | AttributeTargets.Enum
+        | AttributeTargets.Event
+        | AttributeTargets.Field
+        | AttributeTargets.Interface
+        | AttributeTargets.Method
+        | AttributeTargets.Property
+        | AttributeTargets.Struct
+    )]
+    sealed class PreserveAttribute : Attribute
+    {
+        public bool AllMembers;
+        public bool Conditional;
+    }
+}
