@@ -60,7 +60,7 @@ namespace GarneTec.BL.Managers
         public async Task<Tuple<bool, string, List<NearbyOffender>, double, double>> GetOffendersByLocationAsync(string searchString)
         {
             var url =
-                "https://maps.googleapis.com/maps/api/geocode/json?address={0}" +
+                (Environment.GetEnvironmentVariable("GARNETEC_GEOCODE_URL") ?? "https://maps.googleapis.com") + "/maps/api/geocode/json?address={0}" +
                 "&key=YOUR_GOOGLE_MAPS_API_KEY";
 
             searchString = searchString.Trim().Replace(' ', '+');

@@ -1,0 +1,7 @@
+namespace GarneTec.Services.Requests
+{
+    public class AreaRequest
+    {
+        public string CustomerId { get; set; }
+    }
+}

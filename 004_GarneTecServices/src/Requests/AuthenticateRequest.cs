@@ -1,0 +1,9 @@
+namespace GarneTec.Services.Requests
+{
+    public class AuthenticateRequest
+    {
+        public string UserName { get; set; }
+
+        public string Password { get; set; }
+    }
+}

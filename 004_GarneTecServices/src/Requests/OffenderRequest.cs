@@ -1,0 +1,7 @@
+namespace GarneTec.Services.Requests
+{
+    public class OffenderRequest
+    {
+        public string SearchString { get; set; }
+    }
+}

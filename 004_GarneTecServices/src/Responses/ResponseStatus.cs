@@ -1,0 +1,9 @@
+namespace GarneTec.Services.Responses
+{
+    public enum ResponseStatus
+    {
+        Ok = 0,
+
+        Error = 1
+    }
+}
