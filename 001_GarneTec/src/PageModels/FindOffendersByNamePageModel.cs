@@ -8,6 +8,7 @@ using GarneTec.BL;
 using GarneTec.BL.Interfaces;
 using GarneTec.Helpers;
 using GarneTec.Resources;
+using GarneTec.Services.DTOs;
 
 namespace GarneTec.PageModels
 {

@@ -9,6 +9,7 @@ using GarneTec.Helpers;
 using GarneTec.Models;
 using GarneTec.Resources;
 using GarneTec.Services.DTOs;
+using MvvmHelpers;
 using System;
 using Xamarin.Forms;
 
@@ -243,15 +244,15 @@ namespace GarneTec.PageModels
 						Position = new Xamarin.Forms.Maps.Position(lat, lng)
 					};
 
-					// On Android, listeners are notified before the new collection is assigned, so
-					// they run while Offenders still holds the cleared list.
+					// Replaced rather than filled so the map and list get one collection change
+					// notification.
+					Offenders = new ObservableCollection<NearbyOffender>(offenders);
+					// On Android, listeners are notified after the new collection is assigned, so
+					// the map draws the offenders just found.
 					if (Xamarin.Forms.Device.RuntimePlatform == "Android")
 					{
 						OffendersLoaded?.Invoke(this, EventArgs.Empty);
 					}
-					// Replaced rather than filled so the map and list get one collection change
-					// notification.
-					Offenders = new ObservableCollection<NearbyOffender>(offenders);
 				}
 				else
 				{
@@ -308,6 +309,7 @@ namespace GarneTec.PageModels
 			}
 			else
 			{
+				AppSettings.IsNeedOpenModalPage = true;
 				await CoreMethods.PushPageModel<LoginPageModel>(offender);
 			}
 		}

@@ -3,15 +3,10 @@ using Xamarin.Forms.Xaml;
 using System.Runtime.CompilerServices;
 using Plugin.Geolocator;
 using Plugin.Geolocator.Abstractions;
-using GarneTec.DataContract.Models;
-using GarneTec.BO;
 using Xamarin.Forms.Maps;
 using GarneTec.Services;
 using XLabs.Forms.Controls;
-using XLabs.Platform.Services;
-using XLabs.Platform.Device;
 using Microsoft.AppCenter.Analytics;
-using GarneTec.Mobile;
 
 namespace GarneTec.Pages
 { 
@@ -25,6 +20,12 @@ namespace GarneTec.Pages
         private StackLayout ScrollView;
         private Image PhotoOffenderName;
 
+        public OffenderDetailPage()
+        {
+            InitializeComponent();
+            AddDoneButton();
+        }
+
         /// <summary>
         /// Builds the page in code: a map slot above a scroll area, all bound by path to the
         /// BindingContext. Row indices passed to the helpers must stay within contentGrid's six
@@ -36,11 +37,11 @@ namespace GarneTec.Pages
 
             var stackLayoutColorStyle = new Style(typeof(StackLayout));
             stackLayoutColorStyle.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = Color.FromHex("#EAEAEA") });
-            stackLayoutColorStyle.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(10, 3, 0, 3) });
+            stackLayoutColorStyle.Setters.Add(new Setter { Property = Xamarin.Forms.Layout.PaddingProperty, Value = new Thickness(10, 3, 0, 3) });
             Resources.Add("StackLayoutColorStyle", stackLayoutColorStyle);
 
             var stackLayoutWithoutColorStyle = new Style(typeof(StackLayout));
-            stackLayoutWithoutColorStyle.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(10, 3, 0, 3) });
+            stackLayoutWithoutColorStyle.Setters.Add(new Setter { Property = Xamarin.Forms.Layout.PaddingProperty, Value = new Thickness(10, 3, 0, 3) });
             Resources.Add("StackLayoutWithoutColorStyle", stackLayoutWithoutColorStyle);
 
             var labelStyle = new Style(typeof(Label));
@@ -199,7 +200,7 @@ namespace GarneTec.Pages
             pageStack.Children.Add(ScrollView);
 
             var relativeLayout = new RelativeLayout();
-            relativeLayout.Children.Add(pageStack);
+            ((System.Collections.Generic.ICollection<View>)relativeLayout.Children).Add(pageStack);
             Content = relativeLayout;
         }
 

@@ -1,5 +1,6 @@
 using System;
 
+using GarneTec.Services.DTOs;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
