@@ -1,14 +1,10 @@
 using System;
-using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Text.Json;
 using System.Threading.Tasks;
 using GarneTec.BL;
 using GarneTec.BL.Managers;
-using GarneTec.Server;
 using GarneTec.Services;
 using GarneTec.Services.DTOs;
 using Plugin.Settings;
@@ -100,11 +96,7 @@ namespace GarneTec.Tests
         [Fact]
         public async Task SearchByProximityReturnsAtMost200()
         {
-            var file = Path.GetTempFileName();
-            var offenders = Enumerable.Range(0, 250).Select(i => new { offenderID = "X" + i, name = "Crowd " + i, latitude = (30 + i * 0.0001).ToString(CultureInfo.InvariantCulture), longitude = "-97" });
-            File.WriteAllText(file, JsonSerializer.Serialize(new { offenders, users = new object[0], places = new object[0] }));
-            await using var crowded = await ServerHost.StartAsync("http://127.0.0.1:0", file);
-            Environment.SetEnvironmentVariable("GARNETEC_API_URL", crowded.Urls.First());
+            Environment.SetEnvironmentVariable("GARNETEC_API_URL", _fixture.CrowdUrl);
             try
             {
                 var (ok, _, nearby) = await new DataManager(new ApiService()).GetOffendersByProximityAsync(30, -97);
@@ -116,7 +108,6 @@ namespace GarneTec.Tests
             finally
             {
                 Environment.SetEnvironmentVariable("GARNETEC_API_URL", _fixture.Url);
-                File.Delete(file);
             }
         }
 
