@@ -119,7 +119,7 @@ namespace GarneTec.Stubs.Android
             while (page != null)
             {
                 chain.Add(page);
-                page = (page as IPageContainer<Page>)?.CurrentPage ?? (page as FlyoutPage)?.Detail;
+                page = (page as IPageContainer<Page>)?.CurrentPage;
             }
 
             return chain;

@@ -390,14 +390,9 @@ namespace GarneTec.Device
 
         private static void WalkCell(Cell cell, int depth, List<Shown> shown)
         {
-            switch (cell)
+            if (cell is ViewCell viewCell && viewCell.View != null)
             {
-                case ViewCell viewCell when viewCell.View != null:
-                    Walk(viewCell.View, depth, shown);
-                    break;
-                case TextCell textCell:
-                    shown.AddRange(new[] { textCell.Text, textCell.Detail }.Where(t => !string.IsNullOrEmpty(t)).Select(t => new Shown(cell, depth, t, t)));
-                    break;
+                Walk(viewCell.View, depth, shown);
             }
         }
 
@@ -417,8 +412,7 @@ namespace GarneTec.Device
 
         private static Cell NewCell(ListView listView, object item)
         {
-            var template = listView.ItemTemplate is DataTemplateSelector selector ? selector.SelectTemplate(item, listView) : listView.ItemTemplate;
-            var cell = template == null ? listView.CreateDefaultCell(item) : (Cell)template.CreateContent();
+            var cell = (Cell)listView.ItemTemplate.CreateContent();
             cell.BindingContext = item;
             cell.Parent = listView;
             return cell;
