@@ -19,10 +19,13 @@ namespace GarneTec.BL
             set { Settings.AddOrUpdateValue(nameof(UserName), value); }
         }
 
+        // Kept in memory for this run only, never written to the device's preferences.
+        static string _password = string.Empty;
+
         public static string Password
         {
-            get { return Settings.GetValueOrDefault(nameof(Password), string.Empty); }
-            set { Settings.AddOrUpdateValue(nameof(Password), value); }
+            get { return _password; }
+            set { _password = value; }
         }
 
         public static string MonitorAreaName
@@ -76,6 +79,7 @@ namespace GarneTec.BL
         public static void ClearEverything()
         {
             Settings.Clear();
+            _password = string.Empty;
         }
     }
 }

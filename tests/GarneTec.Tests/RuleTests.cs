@@ -60,8 +60,10 @@ namespace GarneTec.Tests
         {
             var offenders = new[] { "A", "B", "C" }.Select((id, i) => new NearbyOffender { OffenderID = id, Name = "N" + id, Latitude = 30 + i, Longitude = -97 }).ToList();
 
-            var single = (List<CustomPin>)new SingleOffenderToCustomPinConverter().Convert(new ObservableCollection<NearbyOffender>(offenders), null, null, null);
+            var source = new ObservableCollection<NearbyOffender>(offenders);
+            var single = (List<CustomPin>)new SingleOffenderToCustomPinConverter().Convert(source, null, null, null);
             Assert.Equal(new[] { "B default", "C default", "A offender_pin" }, single.Select(p => p.OffenderId + " " + p.PinIcon));
+            Assert.Equal(offenders, source);
             Assert.Equal(new Position(30, -97), single.Last().Position);
 
             var all = (List<CustomPin>)new OffenderToCustomPinConverter().Convert(new ObservableCollection<NearbyOffender>(offenders), null, null, null);

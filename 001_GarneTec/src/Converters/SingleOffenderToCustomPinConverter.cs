@@ -14,9 +14,9 @@ namespace GarneTec.Converters {
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture) {
             var pins = new System.Collections.Generic.List<CustomPin>();
-            var myOffenders = (ObservableCollection<NearbyOffender>)value;
+            var myOffenders = new System.Collections.Generic.List<NearbyOffender>((ObservableCollection<NearbyOffender>)value);
             var offender = myOffenders[0];
-            // This removes the item from the caller's bound collection itself, not from a copy.
+            // This removes the item from a copy, so the caller's bound collection keeps it.
             myOffenders.Remove(offender);
             // The remaining offenders get the "default" icon, so only the selected one shows the
             // offender icon.

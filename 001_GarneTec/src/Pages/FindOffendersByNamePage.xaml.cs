@@ -46,11 +46,11 @@ namespace GarneTec.Pages
 
         void TapGestureRecognizer_OnTapped(object sender, EventArgs e)
         {
-            var pageModel = BindingContext as OffenderSearchByLocationPageModel;
+            var pageModel = BindingContext as FindOffendersByNamePageModel;
             if (pageModel != null)
             {
                 SearchEntry.Unfocus();
-                pageModel.SearchLocationCommand.Execute(null);
+                pageModel.SearchNameCommand.Execute(null);
             }
         }
     }

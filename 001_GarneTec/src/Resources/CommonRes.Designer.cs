@@ -59,7 +59,7 @@ namespace GarneTec.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0:m/d/yyyy}.
+        ///   Looks up a localized string similar to {0:M/d/yyyy}.
         /// </summary>
         internal static string American_Date_Format {
             get {

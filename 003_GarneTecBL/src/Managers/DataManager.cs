@@ -63,7 +63,7 @@ namespace GarneTec.BL.Managers
                 (Environment.GetEnvironmentVariable("GARNETEC_GEOCODE_URL") ?? "https://maps.googleapis.com") + "/maps/api/geocode/json?address={0}" +
                 "&key=YOUR_GOOGLE_MAPS_API_KEY";
 
-            searchString = searchString.Trim().Replace(' ', '+');
+            searchString = System.Net.WebUtility.UrlEncode(searchString.Trim());
 
             GoogleLocationModel location = null;
 
