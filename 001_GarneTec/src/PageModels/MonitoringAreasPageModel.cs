@@ -103,19 +103,18 @@ namespace GarneTec.PageModels
 			Areas = new ObservableCollection<SelectedItemModel>();
 			// A failed call and an empty zone list both end in the alert below; on empty, the
 			// alert shows whatever error text came back.
-			var (result, error, monitoryingZones) = await _dataManager.GetMonitoringZonesAsync(AppSettings.UserId);
-			if (result && monitoryingZones?.Count > 0)
+			var (result, error, monitoringZones) = await _dataManager.GetMonitoringZonesAsync(AppSettings.UserId);
+			if (result && monitoringZones?.Count > 0)
 			{
 				HideLoading();
 				var listAreas = new ObservableCollection<SelectedItemModel>();
 				// Only the first four zones are shown, in the order received; each keeps its
 				// position (0 to 3) as its number.
-				var monitoringZonesModels = monitoryingZones.Take(4).ToList();
+				var monitoringZonesModels = monitoringZones.Take(4).ToList();
 
 				for (int i = 0; i < monitoringZonesModels.Count; i++)
 				{
-					var selectedmonitoringZone = new SelectedItemModel(monitoringZonesModels[i], monitoringZonesModels[i].Nickname, false, i);
-					listAreas.Add(selectedmonitoringZone);
+					listAreas.Add(new SelectedItemModel(monitoringZonesModels[i], monitoringZonesModels[i].Nickname, false, i));
 				}
 
 				// Swapping in a filled collection raises one change notification instead of one

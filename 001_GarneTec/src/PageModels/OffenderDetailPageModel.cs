@@ -369,24 +369,24 @@ namespace GarneTec.PageModels
 			// throws here.
 			if (initData is NearbyOffender offender)
 			{
-				// Every text field goes through IsNullOrEmpty, so the view shows "unknown" instead
+				// Every text field goes through ValueOrUnknown, so the view shows "unknown" instead
 				// of a blank for missing data.
-				Name = IsNullOrEmpty(offender.Name);
-				City = IsNullOrEmpty(offender.City);
-				Address = IsNullOrEmpty(offender.Address);
-				Offense = IsNullOrEmpty(offender.Offense);
-				ZipCode = IsNullOrEmpty(offender.ZipCode);
-				State = IsNullOrEmpty(offender.State);
-				Age = IsNullOrEmpty(offender.Age);
-				Gender = IsNullOrEmpty(offender.Gender);
-				Race = IsNullOrEmpty(offender.Race);
-				Height = IsNullOrEmpty(offender.Height);
-				Weight = IsNullOrEmpty(offender.Weight);
-				Build = IsNullOrEmpty(offender.Build);
-				Skin = IsNullOrEmpty(offender.Skin);
-				Hair = IsNullOrEmpty(offender.Hair);
-				Eye = IsNullOrEmpty(offender.Eye);
-				CreateDate = IsNullOrEmpty(offender.CreateDate);
+				Name = ValueOrUnknown(offender.Name);
+				City = ValueOrUnknown(offender.City);
+				Address = ValueOrUnknown(offender.Address);
+				Offense = ValueOrUnknown(offender.Offense);
+				ZipCode = ValueOrUnknown(offender.ZipCode);
+				State = ValueOrUnknown(offender.State);
+				Age = ValueOrUnknown(offender.Age);
+				Gender = ValueOrUnknown(offender.Gender);
+				Race = ValueOrUnknown(offender.Race);
+				Height = ValueOrUnknown(offender.Height);
+				Weight = ValueOrUnknown(offender.Weight);
+				Build = ValueOrUnknown(offender.Build);
+				Skin = ValueOrUnknown(offender.Skin);
+				Hair = ValueOrUnknown(offender.Hair);
+				Eye = ValueOrUnknown(offender.Eye);
+				CreateDate = ValueOrUnknown(offender.CreateDate);
 				// The photo address is built from the resource format with the offender ID; the ID
 				// is not checked for empty, so a missing ID still yields an address.
 				PhotoOffenderName = string.Format(GarneTecRes.PhotoOffenderUrl, offender.OffenderID);
@@ -394,31 +394,31 @@ namespace GarneTec.PageModels
 			else
 			{
 				var data = (Offender)initData;
-				Name = IsNullOrEmpty(data.Name);
-				City = IsNullOrEmpty(data.City);
-				Address = IsNullOrEmpty(data.Address);
-				Offense = IsNullOrEmpty(data.Offense);
-				ZipCode = IsNullOrEmpty(data.ZipCode);
-				State = IsNullOrEmpty(data.State);
-				Age = IsNullOrEmpty(data.Age);
-				Gender = IsNullOrEmpty(data.Gender);
-				Race = IsNullOrEmpty(data.Race);
-				Height = IsNullOrEmpty(data.Height);
-				Weight = IsNullOrEmpty(data.Weight);
-				Build = IsNullOrEmpty(data.Build);
-				Skin = IsNullOrEmpty(data.Skin);
-				Hair = IsNullOrEmpty(data.Hair);
-				Eye = IsNullOrEmpty(data.Eye);
-				CreateDate = IsNullOrEmpty(data.CreateDate);
+				Name = ValueOrUnknown(data.Name);
+				City = ValueOrUnknown(data.City);
+				Address = ValueOrUnknown(data.Address);
+				Offense = ValueOrUnknown(data.Offense);
+				ZipCode = ValueOrUnknown(data.ZipCode);
+				State = ValueOrUnknown(data.State);
+				Age = ValueOrUnknown(data.Age);
+				Gender = ValueOrUnknown(data.Gender);
+				Race = ValueOrUnknown(data.Race);
+				Height = ValueOrUnknown(data.Height);
+				Weight = ValueOrUnknown(data.Weight);
+				Build = ValueOrUnknown(data.Build);
+				Skin = ValueOrUnknown(data.Skin);
+				Hair = ValueOrUnknown(data.Hair);
+				Eye = ValueOrUnknown(data.Eye);
+				CreateDate = ValueOrUnknown(data.CreateDate);
 				PhotoOffenderName = string.Format(GarneTecRes.PhotoOffenderUrl, data.OffenderID);
 			}
 		}
 
 		/// <summary>
-		/// Despite its name, this returns a display string: "unknown" for null or empty input,
-		/// otherwise the input unchanged.
+		/// Returns the display string: "unknown" for null or empty input, otherwise the input
+		/// unchanged.
 		/// </summary>
-		private string IsNullOrEmpty(string str)
+		private string ValueOrUnknown(string str)
 		{
 			return string.IsNullOrEmpty(str) ? "unknown" : str;
 		}

@@ -168,10 +168,10 @@ namespace GarneTec.Pages
                 return;
             }
 
-            string offenderJson = JsonConvert.SerializeObject(homePin);
+            string homePinJson = JsonConvert.SerializeObject(homePin);
             Device.BeginInvokeOnMainThread(() =>
             {
-                hybridWebView.CallJsFunction("addHomeMarker", offenderJson);
+                hybridWebView.CallJsFunction("addHomeMarker", homePinJson);
             });
         }
 

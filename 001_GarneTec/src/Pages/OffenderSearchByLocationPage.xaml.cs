@@ -153,11 +153,11 @@ namespace GarneTec.Pages
 
     private void ShowHomeMarker()
     {
-      var viewModel = ((OffenderSearchByLocationPageModel) BindingContext);
-      var offenders = viewModel?.SearchDataPin;
-      if (offenders != null)
+      var viewModel = (OffenderSearchByLocationPageModel)BindingContext;
+      var searchDataPin = viewModel?.SearchDataPin;
+      if (searchDataPin != null)
       {
-        AddHomeMarkerToMap(offenders);
+        AddHomeMarkerToMap(searchDataPin);
       }
     }
 
@@ -167,11 +167,11 @@ namespace GarneTec.Pages
       {
         return;
       }
-      var offenderJson = JsonConvert.SerializeObject(searchDataPin);
+      var homePinJson = JsonConvert.SerializeObject(searchDataPin);
 
       Device.BeginInvokeOnMainThread(() =>
       {
-                _hybridWebView.CallJsFunction("addHomeMarker", offenderJson);
+                _hybridWebView.CallJsFunction("addHomeMarker", homePinJson);
       } );
     }
 
@@ -208,10 +208,10 @@ namespace GarneTec.Pages
 
     private void map_NBOEventHandler(object sender, CustomPin pin)
     {
-      var e = ((OffenderSearchByLocationPageModel)BindingContext);
+      var pageModel = (OffenderSearchByLocationPageModel)BindingContext;
       // FirstOrDefault gives null when no offender matches the pin's id, and the command then
       // receives null.
-      e.SelectCommand.Execute(e.Offenders.FirstOrDefault(i => i.OffenderID == pin.OffenderId));
+      pageModel.SelectCommand.Execute(pageModel.Offenders.FirstOrDefault(i => i.OffenderID == pin.OffenderId));
     }
     
     private void OffenderCell_OnViewLocationOffenderClicked(object sender, string offenderId)

@@ -139,9 +139,9 @@ namespace GarneTec.Pages
         void AddHomeMarkerToMap(HomePin homePin)
         {
             if (homePin == null) return;
-            var offenderJson = JsonConvert.SerializeObject(homePin);
+            var homePinJson = JsonConvert.SerializeObject(homePin);
             // Called from a background task, so the JS call is posted back to the main thread.
-            Device.BeginInvokeOnMainThread(() => hybridWebView.CallJsFunction("addHomeMarker", offenderJson));
+            Device.BeginInvokeOnMainThread(() => hybridWebView.CallJsFunction("addHomeMarker", homePinJson));
         }
 
         void ShowOffendersMarkers()
