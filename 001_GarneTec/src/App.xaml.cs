@@ -52,20 +52,17 @@ namespace GarneTec
             {
                 // The true argument is passed to the page model as its init data; the login page
                 // model gets none.
-                var navigationContainer = new FreshNavigationContainer(FreshPageModelResolver.ResolvePageModel<MainMenuPageModel>(true));
-                MainPage = navigationContainer;
+                MainPage = new FreshNavigationContainer(FreshPageModelResolver.ResolvePageModel<MainMenuPageModel>(true));
                 return;
             }
 
             if (AppSettings.IsAuthenticated)
             {
-                var navigationContainer = new FreshNavigationContainer(FreshPageModelResolver.ResolvePageModel<MainMenuPageModel>(true));
-                MainPage = navigationContainer;
+                MainPage = new FreshNavigationContainer(FreshPageModelResolver.ResolvePageModel<MainMenuPageModel>(true));
                 return;
             }
                 
-            var loginNavigationContainer = new FreshNavigationContainer(FreshPageModelResolver.ResolvePageModel<LoginPageModel>());
-            MainPage = loginNavigationContainer;
+            MainPage = new FreshNavigationContainer(FreshPageModelResolver.ResolvePageModel<LoginPageModel>());
         }
 
         static void Init()

@@ -38,9 +38,9 @@ namespace GarneTec.Converters {
         /// These are built once per converter instance and reused for every binding.
         /// </summary>
         readonly ImageSource
-               _image1 = (ImageSource)"area1_icon.png",
-               _image2 = (ImageSource)"area2_icon.png",
-               _image3 = (ImageSource)"area3_icon.png",
-               _image4 = (ImageSource)"area4_icon.png";
+               _image1 = "area1_icon.png",
+               _image2 = "area2_icon.png",
+               _image3 = "area3_icon.png",
+               _image4 = "area4_icon.png";
     }
 }

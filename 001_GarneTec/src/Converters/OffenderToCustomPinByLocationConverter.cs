@@ -25,8 +25,7 @@ namespace GarneTec.Converters {
             foreach (Offender offender in myOffender) {
                 // A pin is created only when ValidatePosition returns false for the record's
                 // coordinate strings.
-                bool validatePosition = MapUtils.ValidatePosition(offender.Latitude, offender.Longitude);
-                if (!validatePosition) {
+                if (!MapUtils.ValidatePosition(offender.Latitude, offender.Longitude)) {
                     // Invariant culture keeps "41.5" parsing the same on devices whose locale uses
                     // a comma decimal separator. Text that is not a number throws a
                     // FormatException.

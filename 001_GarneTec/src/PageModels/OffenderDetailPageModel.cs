@@ -337,7 +337,7 @@ namespace GarneTec.PageModels
 		{
 			get
 			{
-				var text = new FormattedString
+				return new FormattedString
 				{
 					Spans =
 					{
@@ -356,8 +356,6 @@ namespace GarneTec.PageModels
 						}
 					}
 				};
-
-				return text;
 			}
 		}
 

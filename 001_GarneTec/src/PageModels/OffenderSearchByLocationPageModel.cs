@@ -249,7 +249,7 @@ namespace GarneTec.PageModels
 					Offenders = new ObservableCollection<NearbyOffender>(offenders);
 					// On Android, listeners are notified after the new collection is assigned, so
 					// the map draws the offenders just found.
-					if (Xamarin.Forms.Device.RuntimePlatform == "Android")
+					if (Device.RuntimePlatform == Device.Android)
 					{
 						OffendersLoaded?.Invoke(this, EventArgs.Empty);
 					}

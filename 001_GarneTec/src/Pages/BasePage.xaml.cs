@@ -38,7 +38,7 @@ namespace GarneTec.Pages
         public void CollectDataToFirebase(string message)
         {
 
-            DependencyService.Get<IFirebaseAnalytics>().SendEvent(message); ;
+            DependencyService.Get<IFirebaseAnalytics>().SendEvent(message);
 
         }
 

@@ -194,8 +194,7 @@ namespace GarneTec.Pages
 
             // Snapshots the collection so serialization does not enumerate it while it may still
             // be changing.
-            var offendersArray = offenders.ToArray();
-            string offenderJson = JsonConvert.SerializeObject(offendersArray);
+            string offenderJson = JsonConvert.SerializeObject(offenders.ToArray());
             Device.BeginInvokeOnMainThread(() =>
             {
                 hybridWebView.CallJsFunction("addMarkers", offenderJson);

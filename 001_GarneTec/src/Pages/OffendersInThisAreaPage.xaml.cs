@@ -24,7 +24,7 @@ namespace GarneTec.Pages
             InitializeComponent ();
             // On Android the map is an HTML page in a web view. Other platforms use a native
             // CustomMap bound to the page model.
-            if (Device.RuntimePlatform == "Android")
+            if (Device.RuntimePlatform == Device.Android)
 		    {
 		        NavigationPage.SetTitleIcon(this, "pixel.png");
                 hybridWebView.VerticalOptions = LayoutOptions.FillAndExpand;

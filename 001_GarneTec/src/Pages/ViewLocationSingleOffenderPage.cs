@@ -28,7 +28,7 @@ namespace GarneTec.Pages
 
             // Android shows the map in a web view driven by JavaScript calls; other platforms use
             // a native CustomMap bound to the page model.
-            if (Device.RuntimePlatform == "Android")
+            if (Device.RuntimePlatform == Device.Android)
             {
                 hybridWebView.VerticalOptions = LayoutOptions.FillAndExpand;
                 hybridWebView.HorizontalOptions = LayoutOptions.FillAndExpand;

@@ -25,8 +25,7 @@ namespace GarneTec.BL.Managers
             var response = await _apiService.GetOffendersByNameAsync(searchString);
             if (response?.Result != null && response.Result.IsOk)
             {
-                List<Offender> innerResponse = response.Result.LoginResponseListModel.ResponseListModel;
-                return new Tuple<bool, string, List<Offender>>(true, string.Empty, innerResponse);
+                return new Tuple<bool, string, List<Offender>>(true, string.Empty, response.Result.LoginResponseListModel.ResponseListModel);
             }
 
             return new Tuple<bool, string, List<Offender>>(false, "Something wrong", null);
@@ -77,7 +76,7 @@ namespace GarneTec.BL.Managers
 
             
 
-            if (location != null && location.Results?.Count > 0 && location.Results?.Count > 0)
+            if (location != null && location.Results?.Count > 0)
             {
                 double lat = location.Results[0].Geometry.Location.Lat;
                 double lng = location.Results[0].Geometry.Location.Lng;
